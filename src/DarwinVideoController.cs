@@ -1,0 +1,391 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+/// <summary>
+/// Presenter playback: idle loops, question voice-over, then the answer video with its own audio
+/// kept in sync.
+/// </summary>
+public class DarwinVideoController : MonoBehaviour {
+
+    public delegate void OnQuestionVoStarted(string id);
+    public delegate void OnQuestionVoFinished(string id);
+    public delegate void OnSequenceFinished();
+
+    public static event OnQuestionVoFinished onQuestionVoStarted;
+    public static event OnQuestionVoFinished onQuestionVoFinished;
+    public static event OnSequenceFinished onSequenceFinished;
+
+    public OBDAVIA.MobileMovieTexture darwinVideo;
+    public AudioSource darwinAudioSource;
+    public AudioSource voAudioSource;
+    public BrollVideoController brollController;
+    public Text questionText;
+
+    public bool isPlayingIdle = false;
+    public bool isPause;
+
+    public BatchPlayController batch;
+
+    private Coroutine _play_question_routine = null;
+
+    private AudioClip _ac_vo;
+    private AudioClip _ac_darwin;
+
+	// Use this for initialization
+	void Awake ()
+    {
+        darwinVideo.onFinished += OnVideoFinishedHandler;
+        BookItemController.onQuestionSelected += this.OnQuestionSelectedHandler;
+        CoinController.onExpertClicked += this.OnExpertClickedHandler;
+        BatchPlayController.onShuffleStarted += this.OnShuffleStartedHandler;
+        BatchPlayController.onSequenceStarted += this.OnSequenceStartedHandler;
+	}
+	
+	void Start ()
+    {
+        Initialize();
+	}
+
+    void Update()
+    {
+    }
+
+    /// <summary>
+    /// The old audio and video are paused, not stopped, while the next clip loads, so the last
+    /// frame stays on screen.
+    /// </summary>
+    public void PlayVideo(string video, string audio)
+    {
+        if (darwinAudioSource.isPlaying == true)
+        {
+            darwinAudioSource.Pause();
+        }
+
+        if (darwinVideo.IsPlaying == true)
+        {
+            darwinVideo.Pause = true;
+        }
+
+        StartCoroutine(PlayVideoAudioRoutine(video, audio));
+    }
+
+    public void PauseResumeVideo(bool is_pause)
+    {
+        if (is_pause == true)
+        {
+            darwinAudioSource.Pause();
+            darwinVideo.Pause = true;
+            isPause = true;
+        }
+        else
+        {
+            darwinAudioSource.Play();
+            darwinVideo.Pause = false;
+            isPause = false;
+        }
+    }
+
+    /// <summary>
+    /// Clips are destroyed only when a question routine exists, since loaded clips are not released
+    /// otherwise.
+    /// </summary>
+    public void ReturnToDefault()
+    {
+        if (_play_question_routine != null)
+        {
+            StopCoroutine(_play_question_routine);
+            Destroy(_ac_vo);
+            Destroy(_ac_darwin);
+        }
+
+        if (isPlayingIdle == false)
+        {
+            PlayIdleVideo();
+        }
+        else
+        {
+            PauseResumeVideo(false);
+        }
+
+        questionText.text = string.Empty;
+    }
+
+    private void Initialize()
+    {
+        PlayIdleVideo();
+    }
+
+    /// <summary>
+    /// Play random idle video + audio
+    /// </summary>
+	private void PlayIdleVideo()
+    {
+        if (DataWrapper.data.idles != null && DataWrapper.data.idles.Length > 0)
+        {
+            isPlayingIdle = true;
+            // Random.Range with int bounds excludes the upper bound, so any index from 0 to Length
+            // - 1 can come up.
+            int rand = Random.Range(0, DataWrapper.data.idles.Length);
+            PlayVideo(DataWrapper.data.idles[rand].video, DataWrapper.data.idles[rand].audio);
+        }
+    }
+
+    /// <summary>
+    /// Fires when any video ends, idle or answer, and picks what plays next from the auto-play
+    /// mode.
+    /// </summary>
+    private void OnVideoFinishedHandler(OBDAVIA.MobileMovieTexture sender)
+    {
+        Destroy(_ac_vo);
+        Destroy(_ac_darwin);
+
+        if (batch.isInShuffle == true)
+        {
+            Item item =  DataWrapper.GetRandomQuestion();
+            if (item != null)
+            {
+                OnQuestionSelectedHandler(item.id);
+            }
+            else
+            {
+                PlayIdleVideo();
+            }
+        }
+        else if (batch.isInSequence == true)
+        {
+            Item item = DataWrapper.GetSequenceQuestion();
+            if (item != null)
+            {
+                OnQuestionSelectedHandler(item.id);
+            }
+            else
+            {
+                if (onSequenceFinished != null)
+                {
+                    onSequenceFinished();
+                }
+            }
+            // The idle video also starts after a sequence step, running alongside the next
+            // question's voice-over.
+            PlayIdleVideo();
+        }
+        else
+        {
+            PlayIdleVideo();
+        }
+
+    }
+
+    private void OnQuestionSelectedHandler(string id)
+    {
+        if (_play_question_routine != null)
+        {
+            StopCoroutine(_play_question_routine);
+            Destroy(_ac_vo);
+            Destroy(_ac_darwin);
+        }
+
+        // Keeps an idle video running under the voice-over: starts one if an answer was showing,
+        // else resumes.
+        if (isPlayingIdle == false)
+        {
+            PlayIdleVideo();
+        }
+        else
+        {
+            PauseResumeVideo(false);
+        }
+
+        _play_question_routine = StartCoroutine(PlayQuestionRoutine(id));
+    }
+
+    /// <summary>
+    /// Coroutine of playing specified question vo and video
+    /// </summary>
+    /// <param name="id"></param>
+    /// <returns></returns>
+    private IEnumerator PlayQuestionRoutine(string id)
+    {
+        Item it = DataWrapper.GetItem(id);
+        if (it != null)
+        {
+            questionText.text = it.text;
+
+            // load vo
+            WWW www;
+            if (Application.streamingAssetsPath.Contains("://")) // in Android platform
+            {
+                www = new WWW(Application.streamingAssetsPath + "/Audio/Vo/" + it.id + ".mp3");
+            }
+            else
+            {
+                www = new WWW("file://" + Application.streamingAssetsPath + "/Audio/Vo/" + it.id + ".mp3");
+            }
+            yield return www;
+            _ac_vo = www.GetAudioClip(false);
+
+            if (_ac_vo != null)
+            {
+                if (onQuestionVoStarted != null)
+                {
+                    onQuestionVoStarted(id);
+                }
+
+                voAudioSource.clip = _ac_vo;
+                voAudioSource.Play();
+                Debug.Log("Darwin Video: VO loaded " + id);
+
+                // wait until vo finished
+                while (voAudioSource.isPlaying == true)
+                {
+                    yield return new WaitForEndOfFrame();
+                }
+
+                Destroy(_ac_vo);
+                if (onQuestionVoFinished != null)
+                {
+                    onQuestionVoFinished(id);
+                }
+
+                // Cleared before PlayVideo so the finish handler and later selections treat this
+                // as an answer, not idle.
+                isPlayingIdle = false;
+                PlayVideo(it.id, it.id);
+            }
+            else
+            {
+                Debug.LogError("Darwin Video: VO not found " + id);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Coroutine of playing video and audio
+    /// </summary>
+    /// <param name="video"></param>
+    /// <param name="audio"></param>
+    /// <returns></returns>
+    private IEnumerator PlayVideoAudioRoutine(string video, string audio)
+    {
+        // load audio
+        WWW www;
+        if (Application.streamingAssetsPath.Contains("://")) // in Android platform
+        {
+            www = new WWW(Application.streamingAssetsPath + "/Audio/Video/" + audio + ".mp3");
+        }
+        else
+        {
+            www = new WWW("file://" + Application.streamingAssetsPath + "/Audio/Video/" + audio + ".mp3");
+        }
+        yield return www;
+        _ac_darwin = www.GetAudioClip(false);
+
+        if (_ac_darwin == null)
+        {
+            Debug.LogError("Darwin Video: video audio error " + audio);
+        }
+        else
+        {
+            darwinAudioSource.clip = _ac_darwin;
+            darwinAudioSource.Play();
+            
+            // must play once first
+            while (darwinAudioSource.isPlaying == false)
+            {
+                yield return new WaitForEndOfFrame();
+            }
+
+            // video audio loaded
+            darwinAudioSource.Pause();
+            Debug.Log("Darwin Video: audio loaded " + audio);
+        }
+
+
+        // load video
+        darwinVideo.Path = "Video/" + video + ".ogv";
+        darwinVideo.LoopCount = 1;
+        darwinVideo.PlayAutomatically = false;
+        darwinVideo.Pause = false;
+        darwinVideo.Play();
+        // The video is brought up to playing, then paused so audio and video can be released
+        // together.
+        while (darwinVideo.IsPlaying == false)
+        {
+            darwinVideo.Play();
+            yield return new WaitForEndOfFrame();
+        }
+        darwinVideo.Pause = true;
+        Debug.Log("Darwin Video: video loaded " + video);
+
+
+        // start video audio in sync
+        while (darwinAudioSource.isPlaying == false)
+        {
+            darwinAudioSource.Play();
+            yield return new WaitForEndOfFrame();
+        }
+        darwinVideo.Pause = false;
+
+
+        // play broll
+        Item it = DataWrapper.GetItem(video);
+        if (it != null)
+        {
+            // Each broll entry is a start delay in seconds; clips are named after the video with a
+            // 1-based suffix, so [2.5, 10] plays "id-1" after 2.5 s and "id-2" after 10 s.
+            float[] brolls = DataWrapper.GetItem(video).brolls;
+            if (brolls != null)
+            {
+                for (int i = 0; i < brolls.Length; i++)
+                {
+                    brollController.PlayVideo(brolls[i], video + "-" + (i + 1).ToString());
+                }
+            }
+        }
+    }
+
+    private void OnExpertClickedHandler(string expert, string question)
+    {
+        if (_play_question_routine != null)
+        {
+            StopCoroutine(_play_question_routine);
+            Destroy(_ac_vo);
+            Destroy(_ac_darwin);
+        }
+
+        if (isPlayingIdle == false)
+        {
+            PlayIdleVideo();
+        }
+        else
+        {
+            PauseResumeVideo(false);
+        }
+    }
+
+    private void OnShuffleStartedHandler()
+    {
+        Item item = DataWrapper.GetRandomQuestion();
+        if (item != null)
+        {
+            OnQuestionSelectedHandler(item.id);
+        }
+    }
+
+    private void OnSequenceStartedHandler()
+    {
+        Item item = DataWrapper.GetSequenceQuestion();
+        if (item != null)
+        {
+            OnQuestionSelectedHandler(item.id);
+        }
+        else
+        {
+            if (onSequenceFinished != null)
+            {
+                onSequenceFinished();
+            }
+        }
+    }
+}
