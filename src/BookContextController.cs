@@ -111,8 +111,8 @@ public class BookContextController : MonoBehaviour
 	{
 		for(int i=0;i<this.transform.childCount;++i)
 		{
-			// TITLE items keep their collider state. Every child needs a BookItemController.
-			if(this.transform.GetChild(i).GetComponent<BookItemController>().itemType != BookItemController.ItemType.TITLE)
+			// LABEL items, titles among them, keep their collider state. Every child needs a BookItemController.
+			if(this.transform.GetChild(i).GetComponent<BookItemController>().itemType != BookItemController.ItemType.LABEL)
 			{
 				this.transform.GetChild(i).collider.enabled = active;
 			}
