@@ -1,0 +1,26 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void SplashLoadsTheBookWithTheTopicsAndIdleClips()
+	{
+		var output = Fresh.Start();
+		Assert.Equal("Book", Engine.sceneName);
+		Assert.Equal("title topic-1", Fresh.Items("LT_UP"));
+		Assert.Equal("topic-2", Fresh.Items("RT_UP"));
+		Assert.False(Scenes.Find("ArrowLeft").activeSelf);
+		Assert.True(Scenes.Find("ArrowRight").activeSelf);
+		Fresh.Run("tap topic-1");
+		Assert.Contains("tap topic-1: nothing was hit", output.ToString());
+
+		Fresh.Run("wait 10");
+		DarwinVideoController darwin = Fresh.Get<DarwinVideoController>("Darwin");
+		Assert.True(darwin.isPlayingIdle);
+		Assert.True(darwin.darwinVideo.IsPlaying);
+		Assert.StartsWith("Video/idle-", darwin.darwinVideo.Path);
+		Assert.True(output.ToString().Split("Darwin Video: video loaded idle-").Length >= 3);
+		Assert.DoesNotContain("ERROR", output.ToString());
+	}
+}
