@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -37,11 +38,16 @@ public static class Fresh
 		return Scenes.Find(name).GetComponent<T>();
 	}
 
+	public static IEnumerable<Transform> Children(string name)
+	{
+		Transform t = Scenes.Find(name).transform;
+		return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i));
+	}
+
 	/// <summary>The ids drawn in a context, by the context's object name.</summary>
 	public static string Items(string context)
 	{
-		Transform t = Scenes.Find(context).transform;
-		return string.Join(" ", Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).GetComponent<BookItemController>().eventKey));
+		return string.Join(" ", Children(context).Select(t => t.GetComponent<BookItemController>().eventKey));
 	}
 
 	public static void Run(params string[] lines)
