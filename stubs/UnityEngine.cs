@@ -323,9 +323,15 @@ namespace UnityEngine
 				b.started = true;
 				Send(b, "Start");
 			}
-			Run("FixedUpdate", 0);
-			Run("Update", 1);
-			Run("OnGUI", -1);
+			SendAll("FixedUpdate");
+			RunCoroutines(0);
+			SendAll("Update");
+			foreach (AudioSource source in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<AudioSource>()).ToArray())
+			{
+				source.Advance(FrameTime);
+			}
+			RunCoroutines(1);
+			SendAll("OnGUI");
 			guiLabel = null;
 			RunCoroutines(2);
 
@@ -409,7 +415,7 @@ namespace UnityEngine
 				.Where(b => b.awoken && b.enabled).ToArray();
 		}
 
-		static void Run(string message, int phase)
+		static void SendAll(string message)
 		{
 			foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
 			{
@@ -417,17 +423,6 @@ namespace UnityEngine
 				{
 					Send(b, message);
 				}
-			}
-			if (phase == 1)
-			{
-				foreach (AudioSource source in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<AudioSource>()).ToArray())
-				{
-					source.Advance(FrameTime);
-				}
-			}
-			if (phase >= 0)
-			{
-				RunCoroutines(phase);
 			}
 		}
 
