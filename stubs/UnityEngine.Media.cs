@@ -166,7 +166,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { return _playing && !_paused && _clip != null && time < _clip.length; } }
+		public bool isPlaying { get { return _playing && !_paused && _clip != null && !_clip.destroyed && time < _clip.length; } }
 
 		/// <summary>Resumes a paused clip, else starts it from the beginning.</summary>
 		public void Play()
@@ -182,6 +182,12 @@ namespace UnityEngine
 		public void Pause()
 		{
 			_paused = true;
+		}
+
+		/// <summary>Resumes a paused clip; else does nothing.</summary>
+		public void UnPause()
+		{
+			_paused = false;
 		}
 
 		public void Stop()

@@ -12,13 +12,30 @@ namespace UnityEngine
 	public class Object
 	{
 		public string name;
+		internal bool destroyed;
 
-		/// <summary>A GameObject goes at the end of the frame; anything else (or null) is ignored.</summary>
+		/// <summary>A GameObject goes at the end of the frame; anything else, such as a clip, at once.</summary>
 		public static void Destroy(Object obj)
 		{
-			if (obj is GameObject go && !Engine.destroyed.Contains(go))
+			if (obj is GameObject go)
 			{
-				Engine.destroyed.Add(go);
+				if (!Engine.destroyed.Contains(go))
+				{
+					Engine.destroyed.Add(go);
+				}
+			}
+			else if (obj != null)
+			{
+				obj.destroyed = true;
+			}
+		}
+
+		/// <summary>As in Unity, a destroyed object can't be used.</summary>
+		internal void Check()
+		{
+			if (destroyed)
+			{
+				throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
 			}
 		}
 
@@ -28,9 +45,22 @@ namespace UnityEngine
 		}
 	}
 
+	public class MissingReferenceException : SystemException
+	{
+		public MissingReferenceException(string message) : base(message)
+		{
+		}
+	}
+
 	public class Component : Object
 	{
-		public GameObject gameObject { get; internal set; }
+		internal GameObject host;
+
+		public GameObject gameObject
+		{
+			get { Check(); return host; }
+			internal set { host = value; }
+		}
 		public Transform transform { get { return gameObject.transform; } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -59,6 +89,7 @@ namespace UnityEngine
 		/// <summary>Runs the routine up to its first yield at once, as Unity does.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
+			Check();
 			Coroutine c = new Coroutine { owner = this, routine = routine };
 			Engine.coroutines.Add(c);
 			c.Step();
@@ -159,11 +190,12 @@ namespace UnityEngine
 
 		public bool activeInHierarchy
 		{
-			get { return _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get { return _active && (transform.parent == null || transform.parent.host.activeInHierarchy); }
 		}
 
 		public void SetActive(bool value)
 		{
+			Check();
 			_active = value;
 			Engine.ActiveChanged();
 		}
@@ -179,6 +211,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>()
 		{
+			Check();
 			return components.OfType<T>().FirstOrDefault();
 		}
 
@@ -285,6 +318,10 @@ namespace UnityEngine
 		/// <summary>Builds the scene in place of the current one, then wakes every active behaviour.</summary>
 		public static void LoadScene(string name)
 		{
+			foreach (GameObject go in objects.ToArray())
+			{
+				Gone(go);
+			}
 			objects.Clear();
 			destroyed.Clear();
 			coroutines.Clear();
@@ -389,7 +426,7 @@ namespace UnityEngine
 		internal static void ActiveChanged()
 		{
 			Awaken();
-			foreach (Coroutine c in coroutines.Where(c => !c.owner.gameObject.activeInHierarchy))
+			foreach (Coroutine c in coroutines.Where(c => !c.done && !c.owner.host.activeInHierarchy))
 			{
 				c.done = true;
 			}
@@ -397,14 +434,29 @@ namespace UnityEngine
 
 		static void RemoveTree(Transform t)
 		{
-			objects.Remove(t.gameObject);
-			foreach (Coroutine c in coroutines.Where(c => c.owner.gameObject == t.gameObject))
+			objects.Remove(t.host);
+			foreach (Coroutine c in coroutines.Where(c => c.owner.host == t.host))
 			{
 				c.done = true;
 			}
+			Gone(t.host);
 			foreach (Transform child in t.children)
 			{
 				RemoveTree(child);
+			}
+		}
+
+		/// <summary>OnDestroy to each behaviour that had its Awake, then the object and its components are destroyed.</summary>
+		static void Gone(GameObject go)
+		{
+			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().Where(b => b.awoken).ToArray())
+			{
+				Send(b, "OnDestroy");
+			}
+			go.destroyed = true;
+			foreach (Component c in go.components)
+			{
+				c.destroyed = true;
 			}
 		}
 
