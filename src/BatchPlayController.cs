@@ -38,6 +38,14 @@ public class BatchPlayController : MonoBehaviour
         DarwinVideoController.onSequenceFinished += OnSequenceFinishedHandler;
 	}
 
+	void OnDestroy ()
+	{
+		BookItemController.onTopicSelected -= OnTopicSelectedHandler;
+		BookItemController.onQuestionSelected -= OnQuestionSelcetedHandler;
+		CoinController.onExpertClicked -= OnExpertClickedHandler;
+		DarwinVideoController.onSequenceFinished -= OnSequenceFinishedHandler;
+	}
+
 	void Start ()
 	{
         // Sequence play needs a current topic. It is enabled on topic selection and disabled again

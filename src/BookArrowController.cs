@@ -20,6 +20,11 @@ public class BookArrowController : MonoBehaviour
 		BookContentManager.onPageNumberChanged += OnPageNumberChangedHandler;
 	}
 
+	void OnDestroy ()
+	{
+		BookContentManager.onPageNumberChanged -= OnPageNumberChangedHandler;
+	}
+
 	void Start ()
 	{
 	

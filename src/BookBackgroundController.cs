@@ -14,6 +14,11 @@ public class BookBackgroundController : MonoBehaviour
 		BookItemController.onQuestionSelected += OnQuestionSelectedHandler;
 	}
 
+	void OnDestroy ()
+	{
+		BookItemController.onQuestionSelected -= OnQuestionSelectedHandler;
+	}
+
 	void Start ()
 	{
 	

@@ -25,6 +25,13 @@ public class BookContentManager : MonoBehaviour
 		BookSlabController.onSlabSwapComplete += OnSlabCompleteHandler;
 	}
 
+	void OnDestroy ()
+	{
+		BookItemController.onTopicSelected -= OnTopicSelectedHandler;
+		BookSlabController.onSlabSwapStart -= OnSlabStartHandler;
+		BookSlabController.onSlabSwapComplete -= OnSlabCompleteHandler;
+	}
+
 	void Start ()
 	{
 	

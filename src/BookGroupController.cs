@@ -17,6 +17,11 @@ public class BookGroupController : MonoBehaviour
         BookBackgroundController.onBookBackgroundClick += this.BookBackgroundClickHandler;
     }
 
+    void OnDestroy()
+    {
+        BookBackgroundController.onBookBackgroundClick -= this.BookBackgroundClickHandler;
+    }
+
 	// Use this for initialization
 	void Start ()
     {

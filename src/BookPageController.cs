@@ -22,6 +22,11 @@ public class BookPageController : MonoBehaviour {
         BookSlabController.onSlabSwap += this.OnSlabSwapHandler;
     }
 
+    void OnDestroy()
+    {
+        BookSlabController.onSlabSwap -= this.OnSlabSwapHandler;
+    }
+
 	// Use this for initialization
 	void Start ()
     {

@@ -33,6 +33,17 @@ public class BookSlabController : MonoBehaviour {
         BookArrowController.onBookArrowClick += this.ArrowClickHandler;
         onSlabSwap += this.SlabSwapHandler;
 	}
+
+    /// <summary>
+    /// A slab that goes mid-turn, as when the scene is left, also frees the shared turn.
+    /// </summary>
+    void OnDestroy()
+    {
+        BookArrowController.onBookArrowClick -= this.ArrowClickHandler;
+        onSlabSwap -= this.SlabSwapHandler;
+        _rotate_event_fired = false;
+        _rotate_routine = null;
+    }
 	
 	void Start ()
     {
@@ -104,8 +115,7 @@ public class BookSlabController : MonoBehaviour {
         }
 
         this.transform.localRotation = target;
-        // Flag and routine are cleared only after completion, so a stopped coroutine would block
-        // further turns.
+        // Flag and routine are cleared after completion, or when a slab goes.
         _rotate_event_fired = false;
 
         if (onSlabSwapComplete != null)

@@ -22,6 +22,12 @@ public class BrollVideoController : MonoBehaviour
         CoinController.onExpertClicked += this.OnExpertClickedHandler;
     }
 
+    void OnDestroy()
+    {
+        BookItemController.onQuestionSelected -= this.OnQuestionSelectedHandler;
+        CoinController.onExpertClicked -= this.OnExpertClickedHandler;
+    }
+
 	// Use this for initialization
 	void Start ()
     {

@@ -15,6 +15,11 @@ public class CameraController : MonoBehaviour
         BookBackgroundController.onBookBackgroundClick += this.BookBackgroundClickHandler;
     }
 
+    void OnDestroy()
+    {
+        BookBackgroundController.onBookBackgroundClick -= this.BookBackgroundClickHandler;
+    }
+
 	// Use this for initialization
 	void Start ()
     {

@@ -41,6 +41,14 @@ public class DarwinVideoController : MonoBehaviour {
         BatchPlayController.onShuffleStarted += this.OnShuffleStartedHandler;
         BatchPlayController.onSequenceStarted += this.OnSequenceStartedHandler;
 	}
+
+    void OnDestroy()
+    {
+        BookItemController.onQuestionSelected -= this.OnQuestionSelectedHandler;
+        CoinController.onExpertClicked -= this.OnExpertClickedHandler;
+        BatchPlayController.onShuffleStarted -= this.OnShuffleStartedHandler;
+        BatchPlayController.onSequenceStarted -= this.OnSequenceStartedHandler;
+    }
 	
 	void Start ()
     {

@@ -20,6 +20,11 @@ public class ExpertGroupController : MonoBehaviour {
 		DarwinVideoController.onQuestionVoFinished += new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoFinishedHandler);
 	}
 	
+	void OnDestroy () {
+		DarwinVideoController.onQuestionVoStarted -= new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoStartedHandler);
+		DarwinVideoController.onQuestionVoFinished -= new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoFinishedHandler);
+	}
+	
 	// Use this for initialization
 	void Start () {
 		

@@ -20,6 +20,11 @@ public class ExpertVideoController : MonoBehaviour {
 		BookItemController.onQuestionSelected += OnQuestionSelectedHandler;
 	}
 	
+	void OnDestroy () {
+		CoinController.onExpertClicked -= new CoinController.OnExpertClicked (OnExpertClickedHandler);
+		BookItemController.onQuestionSelected -= OnQuestionSelectedHandler;
+	}
+	
 	// Use this for initialization
 	void Start () {
 		

@@ -12,6 +12,12 @@ public class LogoController : MonoBehaviour {
 		BatchPlayController.onSequenceStarted += new BatchPlayController.OnSequenceStarted(OnSequenceStartedhandler);
 	}
 
+	void OnDestroy () {
+		BookItemController.onQuestionSelected -= new BookItemController.OnQuestionSelected(OnQuestionSelectedHandler);
+		BatchPlayController.onShuffleStarted -= new BatchPlayController.OnShuffleStarted(OnShuffleStartedhandler);
+		BatchPlayController.onSequenceStarted -= new BatchPlayController.OnSequenceStarted(OnSequenceStartedhandler);
+	}
+
 	// Use this for initialization
 	void Start () {
 	

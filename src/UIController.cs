@@ -50,6 +50,14 @@ public class UIController : MonoBehaviour {
 		DarwinVideoController.onQuestionVoFinished += new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoFinishedHandler);
 		BookItemController.onDialogRequested += OnDialogRequestedHandler;
 	}
+	
+	void OnDestroy () {
+		BookBackgroundController.onBookBackgroundClick -= new BookBackgroundController.OnBookBackgroundClick (MoveButtonRoutine);
+		BookItemController.onQuestionSelected -= new BookItemController.OnQuestionSelected (OnQuestionClickedHandler);
+		CoinController.onExpertClicked -= new CoinController.OnExpertClicked (OnExpertClickedHandler);
+		DarwinVideoController.onQuestionVoFinished -= new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoFinishedHandler);
+		BookItemController.onDialogRequested -= OnDialogRequestedHandler;
+	}
 
 	// Use this for initialization
 	void Start () {

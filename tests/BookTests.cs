@@ -103,6 +103,22 @@ public class BookTests
 	}
 
 	[Fact]
+	public void AReloadedBookAnswersWithItsOwnObjectsOnly()
+	{
+		var output = Fresh.Start();
+		Program.Start("Splash");
+		Fresh.Run("tap Background", "wait 1");
+		Assert.True(Fresh.Get<BookGroupController>("BookGroup").isUp);
+		Fresh.Run("tap topic-1", "tap 1-1", "wait 1.3");
+		Assert.True(Scenes.Find("Coins").activeSelf);
+		Fresh.Run("tap Background", "wait 1", "press Back", "tap ArrowRight", "wait 2");
+		Assert.Equal(2, Fresh.Get<BookContentManager>("BookContent").pageNo);
+		Assert.Equal(Tag.LT_UP, Context("RT_DOWN").contextTag);
+		Assert.Equal(BookPageController.PageTag.LEFT_TOP, Fresh.Get<BookPageController>("RIGHT_TOP").pageTag);
+		Assert.DoesNotContain("ERROR", output.ToString());
+	}
+
+	[Fact]
 	public void ContextsDrawThePageOfTheirTagAndArrowsFollowTheEnds()
 	{
 		Fresh.Start();
