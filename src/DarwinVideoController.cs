@@ -88,15 +88,15 @@ public class DarwinVideoController : MonoBehaviour {
         }
         else
         {
-            darwinAudioSource.Play();
+            darwinAudioSource.UnPause();
             darwinVideo.Pause = false;
             isPause = false;
         }
     }
 
     /// <summary>
-    /// Clips are destroyed only when a question routine exists, since loaded clips are not released
-    /// otherwise.
+    /// The voice-over clip is destroyed only when a question routine exists, and the presenter clip
+    /// only when an answer is showing, since an idle clip goes on.
     /// </summary>
     public void ReturnToDefault()
     {
@@ -104,11 +104,11 @@ public class DarwinVideoController : MonoBehaviour {
         {
             StopCoroutine(_play_question_routine);
             Destroy(_ac_vo);
-            Destroy(_ac_darwin);
         }
 
         if (isPlayingIdle == false)
         {
+            Destroy(_ac_darwin);
             PlayIdleVideo();
         }
         else
@@ -140,15 +140,22 @@ public class DarwinVideoController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Fires when any video ends, idle or answer, and picks what plays next from the auto-play
-    /// mode.
+    /// Fires when any video ends. An idle clip, which may run under a voice-over, is followed by
+    /// another; after an answer, the auto-play mode picks what plays next.
     /// </summary>
     private void OnVideoFinishedHandler(OBDAVIA.MobileMovieTexture sender)
     {
-        Destroy(_ac_vo);
+        if (isPlayingIdle == false)
+        {
+            Destroy(_ac_vo);
+        }
         Destroy(_ac_darwin);
 
-        if (batch.isInShuffle == true)
+        if (isPlayingIdle == true)
+        {
+            PlayIdleVideo();
+        }
+        else if (batch.isInShuffle == true)
         {
             Item item =  DataWrapper.GetRandomQuestion();
             if (item != null)
@@ -191,13 +198,13 @@ public class DarwinVideoController : MonoBehaviour {
         {
             StopCoroutine(_play_question_routine);
             Destroy(_ac_vo);
-            Destroy(_ac_darwin);
         }
 
         // Keeps an idle video running under the voice-over: starts one if an answer was showing,
         // else resumes.
         if (isPlayingIdle == false)
         {
+            Destroy(_ac_darwin);
             PlayIdleVideo();
         }
         else
@@ -359,11 +366,11 @@ public class DarwinVideoController : MonoBehaviour {
         {
             StopCoroutine(_play_question_routine);
             Destroy(_ac_vo);
-            Destroy(_ac_darwin);
         }
 
         if (isPlayingIdle == false)
         {
+            Destroy(_ac_darwin);
             PlayIdleVideo();
         }
         else

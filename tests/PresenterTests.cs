@@ -47,6 +47,16 @@ public class PresenterTests
 		Assert.False(Broll.brollTexture.activeSelf);
 		Assert.True(Darwin.isPlayingIdle);
 		Assert.StartsWith("Video/idle-", Darwin.darwinVideo.Path);
+
+		// The next question goes on over the idle clip, which keeps its sound, and its voice-over
+		// runs to its end when that clip ends under it.
+		Fresh.Run("tap Background", "wait 2.6");
+		float time = Darwin.darwinAudioSource.time;
+		Fresh.Run("tap 1-2");
+		Assert.True(Darwin.darwinAudioSource.isPlaying && Darwin.darwinAudioSource.time > time);
+		Fresh.Run("wait 0.9");
+		Assert.True(Darwin.voAudioSource.isPlaying);
+		Assert.StartsWith("Video/idle-", Darwin.darwinVideo.Path);
 	}
 
 	[Fact]
