@@ -180,10 +180,8 @@ public class DarwinVideoController : MonoBehaviour {
                 {
                     onSequenceFinished();
                 }
+                PlayIdleVideo();
             }
-            // The idle video also starts after a sequence step, running alongside the next
-            // question's voice-over.
-            PlayIdleVideo();
         }
         else
         {

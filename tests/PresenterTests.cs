@@ -121,11 +121,14 @@ public class PresenterTests
 		var output = Fresh.Start();
 		Fresh.Run("press Sequence");
 		Assert.False(Batch.isInSequence);
-		Fresh.Run("tap Background", "wait 1", "tap topic-1", "press Sequence");
+		// The first idle clip ends under the first voice-over, which goes on.
+		Fresh.Run("tap Background", "wait 1", "tap topic-1", "wait 2.2", "press Sequence");
 		Assert.True(Batch.isInSequence);
 		Assert.Equal("sequence-stop", Batch.sequenceIcon.GetComponent<Image>().sprite.name);
 		Fresh.Run("wait 8");
 		Assert.Equal(new[] { "1-1", "1-2" }, VoLoaded(output));
+		Assert.Equal(new[] { "1-1", "1-2" }, Regex.Matches(output.ToString(), "video loaded (\\d-\\d)").Select(m => m.Groups[1].Value));
+		Assert.Equal(4, Regex.Matches(output.ToString(), "video loaded idle-").Count);
 		Assert.False(Batch.isInSequence);
 		Assert.Equal("sequence", Batch.sequenceIcon.GetComponent<Image>().sprite.name);
 	}
