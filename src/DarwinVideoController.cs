@@ -75,6 +75,7 @@ public class DarwinVideoController : MonoBehaviour {
             darwinVideo.Pause = true;
         }
 
+        isPause = false;
         StartCoroutine(PlayVideoAudioRoutine(video, audio));
     }
 
@@ -83,12 +84,14 @@ public class DarwinVideoController : MonoBehaviour {
         if (is_pause == true)
         {
             darwinAudioSource.Pause();
+            voAudioSource.Pause();
             darwinVideo.Pause = true;
             isPause = true;
         }
         else
         {
             darwinAudioSource.UnPause();
+            voAudioSource.UnPause();
             darwinVideo.Pause = false;
             isPause = false;
         }
@@ -249,8 +252,8 @@ public class DarwinVideoController : MonoBehaviour {
                 voAudioSource.Play();
                 Debug.Log("Darwin Video: VO loaded " + id);
 
-                // wait until vo finished
-                while (voAudioSource.isPlaying == true)
+                // wait until vo finished, and while it is paused
+                while (voAudioSource.isPlaying == true || isPause == true)
                 {
                     yield return new WaitForEndOfFrame();
                 }

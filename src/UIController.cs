@@ -88,7 +88,7 @@ public class UIController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Opening the instructions resets only the pause icon and flag; players that were paused stay
+	/// Opening the instructions resets the pause icon and flag, and resumes players that were
 	/// paused.
 	/// </summary>
 	public void ShowHideInstructions () {
@@ -134,6 +134,11 @@ public class UIController : MonoBehaviour {
 	}
 	
 	public void ResetPauseButton () {
+		if (_is_pause) {
+			darwin.PauseResumeVideo (false);
+			expert.PauseResumeVideo (false);
+			broll.PauseResumeVideo (false);
+		}
 		_is_pause = false;
 		pauseButton.sprite = pauseButtonPause;
 	}

@@ -138,7 +138,12 @@ public class PresenterTests
 	{
 		Fresh.Start();
 		Image icon = Scenes.Find("Pause").GetComponent<Image>();
-		Fresh.Run("tap Background", "wait 1", "tap topic-1", "tap 1-1", "wait 1.3", "press Pause");
+		Fresh.Run("tap Background", "wait 1", "tap topic-1", "tap 1-1", "wait 0.3", "press Pause");
+		Assert.False(Darwin.voAudioSource.isPlaying);
+		Fresh.Run("wait 2");
+		Assert.StartsWith("Video/idle-", Darwin.darwinVideo.Path);
+		Assert.Equal("play", icon.sprite.name);
+		Fresh.Run("press Pause", "wait 1", "press Pause");
 		Assert.Equal("play", icon.sprite.name);
 		Assert.True(Darwin.darwinVideo.Pause);
 		Assert.False(Darwin.darwinAudioSource.isPlaying);
