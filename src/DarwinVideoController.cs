@@ -335,8 +335,8 @@ public class DarwinVideoController : MonoBehaviour {
         Debug.Log("Darwin Video: video loaded " + video);
 
 
-        // start video audio in sync
-        while (darwinAudioSource.isPlaying == false)
+        // start video audio in sync, where it loaded
+        while (_ac_darwin != null && darwinAudioSource.isPlaying == false)
         {
             darwinAudioSource.Play();
             yield return new WaitForEndOfFrame();

@@ -125,9 +125,9 @@ public class ExpertVideoController : MonoBehaviour {
 		
 		expertTexture.SetActive (true);
 
-		// Audio starts first and the video is unpaused after it, which keeps the two streams in
-		// step.
-		while (!expertAudioSource.isPlaying) {
+		// Audio, where it loaded, starts first and the video is unpaused after it, which keeps the
+		// two streams in step.
+		while (_ac != null && !expertAudioSource.isPlaying) {
 			expertAudioSource.Play();
 			yield return new WaitForEndOfFrame ();
 		}

@@ -22,5 +22,14 @@ public class StartTests
 		Assert.StartsWith("Video/idle-", darwin.darwinVideo.Path);
 		Assert.True(output.ToString().Split("Darwin Video: video loaded idle-").Length >= 3);
 		Assert.DoesNotContain("ERROR", output.ToString());
+
+		// An idle clip whose sound can't be loaded still plays.
+		foreach (Idle idle in DataWrapper.data.idles)
+		{
+			idle.audio = "missing";
+		}
+		Fresh.Run("wait 4");
+		Assert.Contains("ERROR: Darwin Video: video audio error missing", output.ToString());
+		Assert.True(darwin.darwinVideo.IsPlaying && !darwin.darwinVideo.Pause);
 	}
 }
