@@ -58,7 +58,7 @@ namespace UnityEngine
 
 		public GameObject gameObject
 		{
-			get { Check(); return host; }
+			get { host.Check(); return host; }
 			internal set { host = value; }
 		}
 		public Transform transform { get { return gameObject.transform; } }
@@ -89,7 +89,7 @@ namespace UnityEngine
 		/// <summary>Runs the routine up to its first yield at once, as Unity does.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			Check();
+			host.Check();
 			Coroutine c = new Coroutine { owner = this, routine = routine };
 			Engine.coroutines.Add(c);
 			c.Step();
@@ -426,7 +426,7 @@ namespace UnityEngine
 		internal static void ActiveChanged()
 		{
 			Awaken();
-			foreach (Coroutine c in coroutines.Where(c => !c.done && !c.owner.host.activeInHierarchy))
+			foreach (Coroutine c in coroutines.Where(c => !c.owner.host.activeInHierarchy))
 			{
 				c.done = true;
 			}
@@ -446,7 +446,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>OnDestroy to each behaviour that had its Awake, then the object and its components are destroyed.</summary>
+		/// <summary>OnDestroy to each behaviour that had its Awake, then the object (and so its components) is destroyed.</summary>
 		static void Gone(GameObject go)
 		{
 			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().Where(b => b.awoken).ToArray())
@@ -454,10 +454,6 @@ namespace UnityEngine
 				Send(b, "OnDestroy");
 			}
 			go.destroyed = true;
-			foreach (Component c in go.components)
-			{
-				c.destroyed = true;
-			}
 		}
 
 		static MonoBehaviour[] Behaviours()
