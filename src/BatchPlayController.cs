@@ -33,7 +33,7 @@ public class BatchPlayController : MonoBehaviour
 	void Awake ()
 	{
 		BookItemController.onTopicSelected += OnTopicSelectedHandler;
-		BookItemController.onQuestionSelected += OnQuestionSelcetedHandler;
+		BookItemController.onQuestionSelected += OnQuestionSelectedHandler;
 		CoinController.onExpertClicked += OnExpertClickedHandler;
         DarwinVideoController.onSequenceFinished += OnSequenceFinishedHandler;
 	}
@@ -41,7 +41,7 @@ public class BatchPlayController : MonoBehaviour
 	void OnDestroy ()
 	{
 		BookItemController.onTopicSelected -= OnTopicSelectedHandler;
-		BookItemController.onQuestionSelected -= OnQuestionSelcetedHandler;
+		BookItemController.onQuestionSelected -= OnQuestionSelectedHandler;
 		CoinController.onExpertClicked -= OnExpertClickedHandler;
 		DarwinVideoController.onSequenceFinished -= OnSequenceFinishedHandler;
 	}
@@ -144,12 +144,12 @@ public class BatchPlayController : MonoBehaviour
 	/// <summary>
 	/// Picking a question or an expert, or the end of a sequence, leaves batch mode.
 	/// </summary>
-	private void OnQuestionSelcetedHandler(string id)
+	private void OnQuestionSelectedHandler(string id)
 	{
 		ResetStates ();
 	}
 
-	private void OnExpertClickedHandler(string question, string expert)
+	private void OnExpertClickedHandler(string expert, string question)
 	{
 		ResetStates ();
 	}

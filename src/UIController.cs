@@ -44,7 +44,7 @@ public class UIController : MonoBehaviour {
 	Vector2 _active_credits_button_pos;
 	
 	void Awake () {
-		BookBackgroundController.onBookBackgroundClick += new BookBackgroundController.OnBookBackgroundClick (MoveButtonRoutine);
+		BookBackgroundController.onBookBackgroundClick += new BookBackgroundController.OnBookBackgroundClick (BookBackgroundClickHandler);
 		BookItemController.onQuestionSelected += new BookItemController.OnQuestionSelected (OnQuestionClickedHandler);
 		CoinController.onExpertClicked += new CoinController.OnExpertClicked (OnExpertClickedHandler);
 		DarwinVideoController.onQuestionVoFinished += new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoFinishedHandler);
@@ -52,7 +52,7 @@ public class UIController : MonoBehaviour {
 	}
 	
 	void OnDestroy () {
-		BookBackgroundController.onBookBackgroundClick -= new BookBackgroundController.OnBookBackgroundClick (MoveButtonRoutine);
+		BookBackgroundController.onBookBackgroundClick -= new BookBackgroundController.OnBookBackgroundClick (BookBackgroundClickHandler);
 		BookItemController.onQuestionSelected -= new BookItemController.OnQuestionSelected (OnQuestionClickedHandler);
 		CoinController.onExpertClicked -= new CoinController.OnExpertClicked (OnExpertClickedHandler);
 		DarwinVideoController.onQuestionVoFinished -= new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoFinishedHandler);
@@ -196,7 +196,7 @@ public class UIController : MonoBehaviour {
 		}
 	}
 	
-	void MoveButtonRoutine (bool is_up) {
+	void BookBackgroundClickHandler (bool is_up) {
 		_is_up = is_up;
 	}
 	
