@@ -12,7 +12,7 @@ public class DarwinVideoController : MonoBehaviour {
     public delegate void OnQuestionVoFinished(string id);
     public delegate void OnSequenceFinished();
 
-    public static event OnQuestionVoFinished onQuestionVoStarted;
+    public static event OnQuestionVoStarted onQuestionVoStarted;
     public static event OnQuestionVoFinished onQuestionVoFinished;
     public static event OnSequenceFinished onSequenceFinished;
 

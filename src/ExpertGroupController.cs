@@ -14,14 +14,12 @@ public class ExpertGroupController : MonoBehaviour {
 	
 	void Awake () {
 		
-		// The started event is wrapped in the finished delegate type, so both handlers must keep
-		// the same single string signature.
-		DarwinVideoController.onQuestionVoStarted += new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoStartedHandler);
+		DarwinVideoController.onQuestionVoStarted += new DarwinVideoController.OnQuestionVoStarted (OnQuestionVoStartedHandler);
 		DarwinVideoController.onQuestionVoFinished += new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoFinishedHandler);
 	}
 	
 	void OnDestroy () {
-		DarwinVideoController.onQuestionVoStarted -= new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoStartedHandler);
+		DarwinVideoController.onQuestionVoStarted -= new DarwinVideoController.OnQuestionVoStarted (OnQuestionVoStartedHandler);
 		DarwinVideoController.onQuestionVoFinished -= new DarwinVideoController.OnQuestionVoFinished (OnQuestionVoFinishedHandler);
 	}
 	
