@@ -42,15 +42,15 @@ public class BookGroupController : MonoBehaviour
     {
         if (isUp == true)
         {
-            // Lerp with a fixed factor of deltaTime * 3 eases out exponentially and never lands
-            // exactly on the anchor.
-            this.transform.position = Vector3.Lerp(this.transform.position, upPosition.transform.position, Time.deltaTime * 3f);
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, upPosition.transform.rotation, Time.deltaTime * 3f);
+            // Lerp with a fixed factor of deltaTime * BOOK_ROTATE_SPEED eases out exponentially and
+            // never lands exactly on the anchor.
+            this.transform.position = Vector3.Lerp(this.transform.position, upPosition.transform.position, Time.deltaTime * Global.BOOK_ROTATE_SPEED);
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, upPosition.transform.rotation, Time.deltaTime * Global.BOOK_ROTATE_SPEED);
         }
         else
         {
-            this.transform.position = Vector3.Lerp(this.transform.position, downPosition.transform.position, Time.deltaTime * 3f);
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, downPosition.transform.rotation, Time.deltaTime * 3f);
+            this.transform.position = Vector3.Lerp(this.transform.position, downPosition.transform.position, Time.deltaTime * Global.BOOK_ROTATE_SPEED);
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, downPosition.transform.rotation, Time.deltaTime * Global.BOOK_ROTATE_SPEED);
         }
     }
 }

@@ -88,7 +88,7 @@ public class BookItemController : MonoBehaviour {
     {
         // Resets the local transform so the item sits exactly on its parent slot whatever prefab
         // values it had.
-        GetComponent<SpriteRenderer>().sprite = Resources.Load("Sprites/Items/" + item.sprite, typeof(Sprite)) as Sprite;
+        GetComponent<SpriteRenderer>().sprite = Resources.Load(Global.SPRITE_ITEMS_FOLDER + item.sprite, typeof(Sprite)) as Sprite;
         transform.localScale = new Vector3(1f, 1f, 1f);
         transform.localPosition = new Vector3(0f, 0f, 0f);
         transform.localRotation = Quaternion.identity;

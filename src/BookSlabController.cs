@@ -92,7 +92,7 @@ public class BookSlabController : MonoBehaviour {
         // Stops within 2 degrees, then snaps to target, since the Lerp alone would never reach it.
         while (Mathf.Abs(Quaternion.Angle(this.transform.localRotation, target)) > 2f)
         {
-            this.transform.localRotation = Quaternion.Lerp(this.transform.localRotation, target, Time.deltaTime * 5f);
+            this.transform.localRotation = Quaternion.Lerp(this.transform.localRotation, target, Time.deltaTime * Global.BOOK_SLAB_ROTATE_SPEED);
 
             // The shared flag makes onSlabSwap fire once per turn even though every slab, this one
             // included, handles the event.
@@ -142,7 +142,7 @@ public class BookSlabController : MonoBehaviour {
 
         while (Mathf.Abs(Quaternion.Angle(this.transform.localRotation, target)) > 2f)
         {
-            this.transform.localRotation = Quaternion.Lerp(this.transform.localRotation, target, Time.deltaTime * 5f);
+            this.transform.localRotation = Quaternion.Lerp(this.transform.localRotation, target, Time.deltaTime * Global.BOOK_SLAB_ROTATE_SPEED);
 
             if (_rotate_event_fired == false)
             {

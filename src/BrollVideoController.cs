@@ -82,7 +82,7 @@ public class BrollVideoController : MonoBehaviour
         }
 
         brollTexture.SetActive(true);
-        brollVideo.Path = "Broll/" + video + ".ogv";
+        brollVideo.Path = Global.DATA_BROLL_VIDEO_FOLDER + video + Global.DATA_VIDEO_EXTENSION;
         brollVideo.LoopCount = 1;
         brollVideo.PlayAutomatically = false;
         brollVideo.Pause = false;

@@ -41,11 +41,11 @@ public class CameraController : MonoBehaviour
         if (isDown == true)
         {
             // smoothDeltaTime evens out frame-time spikes so the tilt eases at a steady rate.
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.Euler(rotateAngle, 0f, 0f), Time.smoothDeltaTime * 3f);
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.Euler(rotateAngle, 0f, 0f), Time.smoothDeltaTime * Global.CAMERA_ROTATE_SPEED);
         }
         else
         {
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.Euler(0f, 0f, 0f), Time.smoothDeltaTime * 3f);
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.Euler(0f, 0f, 0f), Time.smoothDeltaTime * Global.CAMERA_ROTATE_SPEED);
         }
     }
 }

@@ -44,7 +44,7 @@ public class CoinController : MonoBehaviour
 		expert = expert_id;
 		question = question_id;
 		// No sprite at this Resources path leaves the coin blank.
-		GetComponent<SpriteRenderer> ().sprite = Resources.Load("Sprites/Experts/" + expert, typeof (Sprite)) as Sprite;
+		GetComponent<SpriteRenderer> ().sprite = Resources.Load(Global.SPRITE_EXPERTS_FOLDER + expert, typeof (Sprite)) as Sprite;
 	}
 
 	public void SetHaloAlpha(float a)

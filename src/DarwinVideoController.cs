@@ -232,11 +232,11 @@ public class DarwinVideoController : MonoBehaviour {
             WWW www;
             if (Application.streamingAssetsPath.Contains("://")) // in Android platform
             {
-                www = new WWW(Application.streamingAssetsPath + "/Audio/Vo/" + it.id + ".mp3");
+                www = new WWW(Application.streamingAssetsPath + "/" + Global.DATA_VO_AUDIO_FOLDER + it.id + Global.DATA_AUDIO_EXTENSION);
             }
             else
             {
-                www = new WWW("file://" + Application.streamingAssetsPath + "/Audio/Vo/" + it.id + ".mp3");
+                www = new WWW("file://" + Application.streamingAssetsPath + "/" + Global.DATA_VO_AUDIO_FOLDER + it.id + Global.DATA_AUDIO_EXTENSION);
             }
             yield return www;
             _ac_vo = www.GetAudioClip(false);
@@ -288,11 +288,11 @@ public class DarwinVideoController : MonoBehaviour {
         WWW www;
         if (Application.streamingAssetsPath.Contains("://")) // in Android platform
         {
-            www = new WWW(Application.streamingAssetsPath + "/Audio/Video/" + audio + ".mp3");
+            www = new WWW(Application.streamingAssetsPath + "/" + Global.DATA_DARWIN_AUDIO_FOLDER + audio + Global.DATA_AUDIO_EXTENSION);
         }
         else
         {
-            www = new WWW("file://" + Application.streamingAssetsPath + "/Audio/Video/" + audio + ".mp3");
+            www = new WWW("file://" + Application.streamingAssetsPath + "/" + Global.DATA_DARWIN_AUDIO_FOLDER + audio + Global.DATA_AUDIO_EXTENSION);
         }
         yield return www;
         _ac_darwin = www.GetAudioClip(false);
@@ -319,7 +319,7 @@ public class DarwinVideoController : MonoBehaviour {
 
 
         // load video
-        darwinVideo.Path = "Video/" + video + ".ogv";
+        darwinVideo.Path = Global.DATA_DARWIN_VIDEO_FOLDER + video + Global.DATA_VIDEO_EXTENSION;
         darwinVideo.LoopCount = 1;
         darwinVideo.PlayAutomatically = false;
         darwinVideo.Pause = false;
@@ -350,7 +350,7 @@ public class DarwinVideoController : MonoBehaviour {
         {
             // Each broll entry is a start delay in seconds; clips are named after the video with a
             // 1-based suffix, so [2.5, 10] plays "id-1" after 2.5 s and "id-2" after 10 s.
-            float[] brolls = DataWrapper.GetItem(video).brolls;
+            float[] brolls = it.brolls;
             if (brolls != null)
             {
                 for (int i = 0; i < brolls.Length; i++)

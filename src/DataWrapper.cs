@@ -21,7 +21,7 @@ public static class DataWrapper
             return;
         }
 
-        TextAsset textAsset = Resources.Load("data", typeof(TextAsset)) as TextAsset;
+        TextAsset textAsset = Resources.Load(Global.DATA_FILE_NAME, typeof(TextAsset)) as TextAsset;
         if (textAsset == null)
         {
             Debug.LogError("DataWrapper: data file initialize error");
